@@ -691,7 +691,7 @@ namespace garviNo.Controls
             if (player.CardCount == 21 && player.Cards.Count == 2 && !player.IsSplit && !player.HasDoneSplit)
             {
 
-                SoundManager.PlayDealerVoiceEvent(player.IsDealer ? DealerVoiceEvent.Blackjack2 : DealerVoiceEvent.Blackjack1);
+                SoundManager.PlayDealerVoiceEvent(player.IsDealer ? DealerVoiceEvent.DealerBlackJack : DealerVoiceEvent.PlayerBlackJack);
                 player.HasBlackJack = true;
             }
             else
@@ -826,7 +826,7 @@ namespace garviNo.Controls
                 return;
 
             GamePlayData.GamePlayState = GamePlayState.PlayerBust;
-            SoundManager.PlayDealerVoiceEvent(player.IsDealer ? DealerVoiceEvent.DealerBusts : DealerVoiceEvent.PlayerBusts);
+            SoundManager.PlayDealerVoiceEvent(player.IsDealer ? DealerVoiceEvent.DealerBust : DealerVoiceEvent.PlayerBust);
 
             if (!player.IsDealer)
             {

@@ -4,7 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using libbtn;
 using garviNo.Classes.Game;
-using garviNo.Classes.Game.GraphicsData.Resources;
+using static garviNo.Classes.Game.GraphicsData.Resources;
 using garviNo.Classes.Sound;
 using garviNo.Properties;
 

@@ -4,7 +4,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using garviNo.Classes;
+using AppSettings = garviNo.Classes.AppSettings;
 
 namespace garviNo.Helpers
 {
@@ -34,7 +34,9 @@ namespace garviNo.Helpers
             if (!forceApplicationDataPath)
                 if (path.ToLower().Contains(parent.ToLower())) return "\\" + path.Replace(parent, null);
 
-            String newPath = path.Substring(0,1) == "\\" ? (parent + path).Replace("\\\\", "\\") : path.Replace("\\\\", "\\");
+            // Backslashes become this system's separator, so the path opens on Linux too.
+            String newPath = (path.Substring(0,1) == "\\" ? (parent + path).Replace("\\\\", "\\") : path.Replace("\\\\", "\\"))
+                .Replace('\\', Path.DirectorySeparatorChar);
             String directory = Path.GetDirectoryName(newPath);
 
             // Folders are created only under the user data folder, never for the folder itself.

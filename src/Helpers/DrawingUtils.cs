@@ -5,8 +5,8 @@ using System.Drawing.Imaging;
 using System.Windows.Forms;
 
 using garviNo.Classes.Game;
-using garviNo.Classes.Game.GraphicsData.Images;
-using garviNo.Classes.Game.GraphicsData.Offsets;
+using static garviNo.Classes.Game.GraphicsData.Images;
+using static garviNo.Classes.Game.GraphicsData.Offsets;
 using garviNo.Classes.Player;
 
 namespace garviNo.Helpers

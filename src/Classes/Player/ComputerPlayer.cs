@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using garviNo.Classes.Assets;
-using garviNo.Interfaces;
 
 namespace garviNo.Classes.Player
 {

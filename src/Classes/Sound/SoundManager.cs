@@ -245,7 +245,7 @@ namespace garviNo.Classes.Sound
 
       // Play Sound
       foreach (Sound sound in Effect.Select(effect => new Sound(
-        AppUtils.AppPath(string.Format(@"data\{0}", effect.Source)))
+        AppUtils.AppPath(string.Format(@"\data\{0}", effect.Source)))
         {
           // The volume is set in the initializer, before the sound is added or played.
           Volume = AppUtils.Settings.AudioSettings.SoundEffects.Volume
