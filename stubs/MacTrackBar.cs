@@ -19,6 +19,10 @@ namespace libmactb
         public MacTrackBar()
         {
             SetStyle(ControlStyles.SupportsTransparentBackColor, true);
+            base.ValueChanged += (sender, e) =>
+            {
+                if (ValueChanged != null) ValueChanged(this, Value);
+            };
         }
 
         /// <summary>
@@ -35,11 +39,5 @@ namespace libmactb
         public Size TrackerSize { get; set; }
         public Color TrackLineColor { get; set; }
         public int TrackLineHeight { get; set; }
-
-        protected override void OnValueChanged(System.EventArgs e)
-        {
-            base.OnValueChanged(e);
-            if (ValueChanged != null) ValueChanged(this, Value);
-        }
     }
 }

@@ -236,9 +236,10 @@ namespace garviNo.Controls
         {
             SoundManager.PlaySoundEffect("CARD_SHUFFLE");
             SoundManager.PlayDealerVoiceEvent(DealerVoiceEvent.DeckReshuffle);
-            // GetRange copies the throw-out cards into the deck. ThrowOutDeck is never cleared
-            // here, so those same Card objects stay in both lists.
+            // The throw-out cards go back into the deck and leave the throw-out list, so no Card
+            // stands in both.
             GamePlayData.PlayingDeck.AddRange(GamePlayData.ThrowOutDeck.GetRange(0, GamePlayData.ThrowOutDeck.Count));
+            GamePlayData.ThrowOutDeck.Clear();
             GamePlayData.PlayingDeck.Shuffle();
             Invalidate();
             BeginThreadWait(2000);
@@ -814,7 +815,11 @@ namespace garviNo.Controls
             // Doubling matches the current bet once more and then draws exactly one card through
             // the PlayerDouble state.
             player.CurrentBet += newBet;
-            player.Money -= newBet;
+            // A split hand holds no money; its stake comes from its owner.
+            if (player.IsSplit)
+                player.Owner.Money -= newBet;
+            else
+                player.Money -= newBet;
             GamePlayData.GamePlayState = GamePlayState.PlayerDouble;
             Invalidate();
             BeginThreadWait(3000);

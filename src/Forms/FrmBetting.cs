@@ -213,10 +213,9 @@ namespace garviNo.Forms
 
                 case "DOWN":
                     _bet -= GamePlayData.TableMinimum;
-                    // The bet is only reset when it reaches zero or below. With a minimum of 10, a
-                    // bet of 15 goes down to 5 and stays there, while a bet of 10 goes to 0 and is
-                    // reset to 10.
-                    if (_bet <= 0)
+                    // A bet that falls under the table minimum is set back to it. With a minimum
+                    // of 10, a bet of 15 goes down to 10, and so does a bet of 10.
+                    if (_bet < GamePlayData.TableMinimum)
                     {
                         _bet = GamePlayData.TableMinimum;
                     }
