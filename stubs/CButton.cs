@@ -59,5 +59,10 @@ namespace libbtn
         /// Gets or sets how the face is filled.
         /// </summary>
         public EFillType FillType { get; set; }
+
+        /// <summary>
+        /// Gets or sets the index of the image; unlike the framework's Button, it keeps Image.
+        /// </summary>
+        public new int ImageIndex { get; set; }
     }
 }

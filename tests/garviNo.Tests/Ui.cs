@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -21,14 +20,6 @@ namespace garviNo.Tests
     /// </summary>
     internal static class Ui
     {
-        static Ui()
-        {
-            // The settings file goes to a folder of the tests' own, not the user's.
-            string config = Path.Combine(Path.GetTempPath(), "garviNo-tests-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(config);
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", config);
-        }
-
         /// <summary>
         /// Runs a test's body on a thread of its own, as a program's UI thread with no
         /// synchronization context of the test runner's, and passes on what it throws.
