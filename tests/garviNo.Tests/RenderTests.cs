@@ -1,7 +1,9 @@
 using System.Drawing;
+using System.Linq;
 using garviNo.Classes.Game;
 using garviNo.Forms;
 using garviNo.Helpers;
+using libbtn;
 using Xunit;
 
 namespace garviNo.Tests
@@ -39,6 +41,33 @@ namespace garviNo.Tests
 
                 main.StopGame();
                 main.Close();
+            });
+        }
+
+        [Fact]
+        public void TheSkinFramesTheWindowAndItsCloseButtonClosesIt()
+        {
+            Ui.Run(() =>
+            {
+                FrmMain main = Ui.StartMain();
+                main.Show();
+                bool closed = false;
+                main.FormClosed += (s, e) => closed = true;
+                var caption = GamePlayData.GraphicsData.GetResourceByName("CAPTION_LEFT").ImageArea;
+                var edge = GamePlayData.GraphicsData.GetResourceByName("EDGE_RIGHT").ImageArea;
+
+                using (var bitmap = new Bitmap(main.ClientSize.Width, main.ClientSize.Height))
+                {
+                    main.DrawToBitmap(bitmap, new Rectangle(Point.Empty, main.ClientSize));
+
+                    Assert.Equal(main.WindowImage.GetPixel(caption.X + 2, caption.Y + 2).ToArgb(), bitmap.GetPixel(2, 2).ToArgb());
+                    Assert.Equal(main.WindowImage.GetPixel(edge.X + 2, edge.Y + 2).ToArgb(),
+                        bitmap.GetPixel(main.ClientSize.Width - edge.Width + 2, main.ClientSize.Height / 2).ToArgb());
+                    Assert.Equal(GamePlayData.BackGround.GetPixel(400, 250).ToArgb(), bitmap.GetPixel(400, 250).ToArgb());
+                }
+
+                main.Controls.OfType<CButton>().Single(b => (string) b.Tag == "CLOSE").PerformClick();
+                Assert.True(closed);
             });
         }
     }
