@@ -71,6 +71,7 @@ namespace garviNo.Forms
             {
                 components.Dispose();
             }
+            SoundManager.MusicLoaded -= OnMusicLoaded;
             base.Dispose(disposing);
         }
 

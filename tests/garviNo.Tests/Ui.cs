@@ -66,9 +66,6 @@ namespace garviNo.Tests
             var main = new FrmMain();
             AppUtils.MainForm = main;
             Application.Run(new FrmLoading(main));
-            // The closed loading screen stays subscribed to this static event; a later start in
-            // the same process would call it.
-            typeof(Classes.Sound.SoundManager).GetField("MusicLoaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             return main;
         }
 

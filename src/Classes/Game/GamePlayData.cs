@@ -326,6 +326,8 @@ namespace garviNo.Classes.Game
                     }
                 }
             }
+
+            cardsImage.Dispose();
         }
 
         /// <summary>
@@ -371,6 +373,8 @@ namespace garviNo.Classes.Game
                     index++;
                 }
             }
+
+            chipsImage.Dispose();
         }
         #endregion
         #region Methods
