@@ -46,10 +46,10 @@ namespace garviNo.Controls
 
         protected override void OnResize(EventArgs e)
         {
-            // This skips work in the designer and while hidden, when there is no panel to place.
+            base.OnResize(e);
+            // This skips the move in the designer and while hidden, when there is no panel to place.
             if (!Visible || _isDesignMode) return;
             BeginMove();
-            base.OnResize(e);
         }
 
         #endregion
@@ -540,16 +540,16 @@ namespace garviNo.Controls
                     {
                         // CurrentWin returns the stake itself; EvaluateWinLoseUpdate adds it to
                         // the money the bet was taken from. A push returns the bet and a win
-                        // returns twice the bet.
-                        player.CurrentWin = player.CurrentBet;
+                        // returns twice the bet; insurance pays 2:1 on top of its own stake.
+                        player.CurrentWin = player.CurrentBet + player.Insurance * 3;
                         GamePlayData.GamePlayState = GamePlayState.PlayerPush;
                         _sync.Execute(() => EvaluateWinLoseUpdate(player, DealerVoiceEvent.Push));
                     }
                     else if (player.Insurance != 0)
                     {
-                        // Insurance returns twice the insurance bet; the main bet is not added to
-                        // CurrentWin here.
-                        player.CurrentWin = player.Insurance * 2;
+                        // Insurance pays 2:1 and returns its stake, three times the insurance
+                        // bet; the main bet is lost and not added to CurrentWin here.
+                        player.CurrentWin = player.Insurance * 3;
                         GamePlayData.GamePlayState = GamePlayState.InsurancePays;
                         _sync.Execute(() => EvaluateWinLoseUpdate(player, DealerVoiceEvent.InsurancePays));
                     }

@@ -14,7 +14,7 @@ namespace garviNo.Controls
     {
         private const int ResizeGrip = 16;
         private const int CaptionBar = 32;
-        private readonly IContainer components;
+        private readonly IContainer components = new Container();
         private CButton _btnMinimize;
         private CButton _btnClose;
         private ToolTip _toolTipMinimize;
@@ -58,15 +58,15 @@ namespace garviNo.Controls
 
         protected override void OnResize(EventArgs e)
         {
-            // While hidden or in the designer, both the button move and base.OnResize are skipped,
-            // so Resize is not raised either.
+            base.OnResize(e);
+
+            // While hidden or in the designer, the button move is skipped.
             if (!Visible || _isDesignMode)
             {
                 return;
             }
 
             MoveButtons();
-            base.OnResize(e);
         }
 
         protected override void OnPaint(PaintEventArgs e)
@@ -90,10 +90,11 @@ namespace garviNo.Controls
             if (m.Msg == 0x0084)
             {
                 var lParam = m.LParam;
-                // lParam holds screen coordinates, X in the low word and Y in the high word. The
-                // short cast and the arithmetic shift keep both signs, so negative coordinates on
+                // lParam holds screen coordinates, X in the low word and Y in the high word. Only
+                // its low 32 bits are read, since a 64-bit lParam may not fit an int. The short
+                // cast and the arithmetic shift keep both signs, so negative coordinates on
                 // monitors left of or above the primary one stay correct.
-                var p = new Point((short)(lParam.ToInt32() & 0xFFFF), m.LParam.ToInt32() >> 16);
+                var p = new Point((short)((int)lParam.ToInt64() & 0xFFFF), (int)m.LParam.ToInt64() >> 16);
                 p = PointToClient(p);
 				
                 // Caption is checked before the corner. With the 490 minimum height the 32-pixel
@@ -182,10 +183,10 @@ namespace garviNo.Controls
             _btnClose.Click += ButtonClick;
 
             // Setup the tool tips
-            _toolTipMinimize = new ToolTip();
+            _toolTipMinimize = new ToolTip(components);
             _toolTipMinimize.SetToolTip(_btnMinimize, "Minimize");
 
-            _toolTipClose = new ToolTip();
+            _toolTipClose = new ToolTip(components);
             _toolTipClose.SetToolTip(_btnClose, "Close");
         }
 

@@ -26,11 +26,12 @@ namespace garviNo.Helpers
         /// </returns>
         public static Bitmap Rotate(Bitmap bmp, float angle, Color bkColor)
         {
-            // Folds the angle into (-180, 180], so 270 becomes -90 and -270 stays -270%360 = -270,
-            // then is left as is.
+            // Folds the angle into (-180, 180], so 270 becomes -90 and -270 becomes 90.
             angle = angle%360;
             if (angle > 180)
                 angle -= 360;
+            else if (angle <= -180)
+                angle += 360;
 
             PixelFormat pf = default(PixelFormat);
             pf = bkColor == Color.Transparent ? PixelFormat.Format32bppArgb : bmp.PixelFormat;
@@ -153,6 +154,7 @@ namespace garviNo.Helpers
             using (var textBrush = new SolidBrush(foreColor))
                 g.DrawString(text, font, textBrush, 0, 0, format);
 
+            format.Dispose();
             g.Restore(state);
         }
     }

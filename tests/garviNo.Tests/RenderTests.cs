@@ -39,6 +39,10 @@ namespace garviNo.Tests
                     Assert.Equal(table.ToArgb(), bitmap.GetPixel(600, 300).ToArgb());
                 }
 
+                // A card turned by -270 degrees lies as one turned by 90, inside its bitmap.
+                using (Bitmap turned = DrawingUtils.Rotate(GamePlayData.MasterCards[8].Image, -270, Color.Transparent))
+                    Assert.Equal(card.ToArgb(), turned.GetPixel(48, 35).ToArgb());
+
                 main.StopGame();
                 main.Close();
             });
@@ -50,6 +54,12 @@ namespace garviNo.Tests
             Ui.Run(() =>
             {
                 FrmMain main = Ui.StartMain();
+                // A resize while hidden is still raised, so layout and Resize handlers run.
+                bool resized = false;
+                main.Resize += (s, e) => resized = true;
+                main.ClientSize = new Size(main.ClientSize.Width + 20, main.ClientSize.Height);
+                Assert.True(resized);
+
                 main.Show();
                 bool closed = false;
                 main.FormClosed += (s, e) => closed = true;

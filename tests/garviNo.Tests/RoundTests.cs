@@ -184,14 +184,17 @@ namespace garviNo.Tests
                 Settle(Hand(10, 6, 10), standing);
                 Assert.Equal(20, standing.Money);
 
-                HumanPlayer insured = Hand(10, 9), uninsured = Hand(10, 9);
-                insured.CurrentBet = uninsured.CurrentBet = 10;
-                insured.Insurance = 5;
+                // Insurance pays 2:1 and returns its stake, also beside a blackjack's push.
+                HumanPlayer insured = Hand(10, 9), uninsured = Hand(10, 9), insuredBlackJack = Hand(11, 10);
+                insured.CurrentBet = uninsured.CurrentBet = insuredBlackJack.CurrentBet = 10;
+                insured.Insurance = insuredBlackJack.Insurance = 5;
+                insuredBlackJack.HasBlackJack = true;
                 HumanPlayer dealerBlackJack = Hand(11, 10);
                 dealerBlackJack.HasBlackJack = true;
-                Settle(dealerBlackJack, insured, uninsured);
-                Assert.Equal(10, insured.Money);
+                Settle(dealerBlackJack, insured, uninsured, insuredBlackJack);
+                Assert.Equal(15, insured.Money);
                 Assert.Equal(0, uninsured.Money);
+                Assert.Equal(25, insuredBlackJack.Money);
             });
         }
 
