@@ -89,12 +89,12 @@ namespace garviNo.Controls
             // Allow the window to be dragged by its caption and resized from the lower right corner
             if (m.Msg == 0x0084)
             {
-                var lParam = m.LParam;
                 // lParam holds screen coordinates, X in the low word and Y in the high word. Only
                 // its low 32 bits are read, since a 64-bit lParam may not fit an int. The short
                 // cast and the arithmetic shift keep both signs, so negative coordinates on
                 // monitors left of or above the primary one stay correct.
-                var p = new Point((short)((int)lParam.ToInt64() & 0xFFFF), (int)m.LParam.ToInt64() >> 16);
+                var lParam = (int)m.LParam.ToInt64();
+                var p = new Point((short)(lParam & 0xFFFF), lParam >> 16);
                 p = PointToClient(p);
 				
                 // Caption is checked before the corner. With the 490 minimum height the 32-pixel
