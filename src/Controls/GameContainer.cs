@@ -523,7 +523,7 @@ namespace garviNo.Controls
                 // A dealer bust pays every seat that still has cards. Busted seats were emptied in
                 // OnPlayerBusted, so the card check above skips them. A blackjack pays 3:2 plus
                 // the stake: for a bet of 10 it pays (int)15 + 10 = 25.
-                if (dealer.CardCount > 21)
+                if (dealer.HandValue > 21)
                 {
                     if (player.HasBlackJack)
                         player.CurrentWin = (int)(player.CurrentBet * 1.5) + player.CurrentBet;
@@ -577,21 +577,21 @@ namespace garviNo.Controls
                     }
                 }
 
-                else if (dealer.CardCount > player.CardCount)
+                else if (dealer.HandValue > player.HandValue)
                 {
                     player.CurrentLoss = player.CurrentBet;
                     GamePlayData.GamePlayState = GamePlayState.PlayerLoses;
                     _sync.Execute(() => EvaluateWinLoseUpdate(player, DealerVoiceEvent.PlayerLoses));
                 }
 
-                else if (player.CardCount > dealer.CardCount)
+                else if (player.HandValue > dealer.HandValue)
                 {
                     player.CurrentWin = player.CurrentBet * 2;
                     GamePlayData.GamePlayState = GamePlayState.PlayerWins;
                     _sync.Execute(() => EvaluateWinLoseUpdate(player, DealerVoiceEvent.PlayerWins));
                 }
 
-                else if (dealer.CardCount == player.CardCount)
+                else if (dealer.HandValue == player.HandValue)
                 {
                     player.CurrentWin = player.CurrentBet;
                     GamePlayData.GamePlayState = GamePlayState.PlayerPush;
@@ -689,7 +689,7 @@ namespace garviNo.Controls
                 return;
 
             // A natural 21 needs exactly two cards on a hand that is not from a split.
-            if (player.CardCount == 21 && player.Cards.Count == 2 && !player.IsSplit && !player.HasDoneSplit)
+            if (player.HandValue == 21 && player.Cards.Count == 2 && !player.IsSplit && !player.HasDoneSplit)
             {
 
                 SoundManager.PlayDealerVoiceEvent(player.IsDealer ? DealerVoiceEvent.DealerBlackJack : DealerVoiceEvent.PlayerBlackJack);
@@ -708,7 +708,7 @@ namespace garviNo.Controls
                     Invalidate();
                 }
 
-                SoundManager.PlayDealerVoiceNumber(player.CardCount);
+                SoundManager.PlayDealerVoiceNumber(player.HandValue);
             }
 
             if (player.GetType() != typeof(HumanPlayer)) return;

@@ -122,7 +122,7 @@ namespace garviNo.Controls
                 text += "\n" + AppUtils.FormatCurrency(player.Money);
 
             if (player.Cards.Count > 0 && !(player.Cards.Count > 1 && IsHidden(player, 1)))
-                text += "\n" + player.CardCount;
+                text += "\n" + player.HandValue;
 
             if (string.IsNullOrEmpty(text))
                 return;

@@ -68,7 +68,7 @@ namespace garviNo.Tests
                 soft.Busted += p => busted = true;
                 soft.EndHit();
                 Assert.True(hitEnded);
-                Assert.Equal(15, soft.CardCount);
+                Assert.Equal(15, soft.HandValue);
 
                 soft.Cards.Add(Ui.Card(10));
                 soft.EndHit();
@@ -76,7 +76,7 @@ namespace garviNo.Tests
 
                 HumanPlayer aces = Hand(11, 11);
                 aces.BeginTurn();
-                Assert.Equal(12, aces.CardCount);
+                Assert.Equal(12, aces.HandValue);
                 Assert.True(aces.CanSplit);
 
                 HumanPlayer pair = Hand(8, 8);

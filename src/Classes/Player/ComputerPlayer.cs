@@ -46,7 +46,7 @@ namespace garviNo.Classes.Player
         /// Hand total at the start of the turn, taken before any ace is lowered.
         /// </summary>
         private int _originalValue;
-        public int CardCount { get { return Cards.Sum(c => c.Value); } }
+        public int HandValue { get { return Cards.Sum(c => c.Value); } }
         #endregion
 
         public ComputerPlayer()
@@ -113,10 +113,10 @@ namespace garviNo.Classes.Player
         {
             // Two 11-valued cards total 22. Lowering the second to 1 makes 12, and the pair stays
             // splittable.
-            _originalValue = CardCount;
+            _originalValue = HandValue;
 
             // ACE
-            if (CardCount > 21)
+            if (HandValue > 21)
             {
                 CanSplit = !IsDealer && !IsSplit;
                 Cards[1].Value = 1;
@@ -137,7 +137,7 @@ namespace garviNo.Classes.Player
             else
             {
                 // Double only on a two-card 11, and only when Money covers a second equal bet.
-                if (!IsDealer && !HasDoneDouble && (Money >= CurrentBet) && Cards.Count == 2 && CardCount == 11)
+                if (!IsDealer && !HasDoneDouble && (Money >= CurrentBet) && Cards.Count == 2 && HandValue == 11)
                     BeginDouble();
                 else
                 {
@@ -170,10 +170,10 @@ namespace garviNo.Classes.Player
                     }
 
                     // Hit on 16 or less, stand on 17 or more.
-                    if (CardCount <= 16) 
+                    if (HandValue <= 16) 
                         BeginHit();
                     
-                    if (CardCount >= 17)
+                    if (HandValue >= 17)
                         BeginSit();
                 }
             }
@@ -194,7 +194,7 @@ namespace garviNo.Classes.Player
             // Once a card has been taken, the hand can no longer split.
             CanSplit = false;
 
-            if (CardCount <= 21)
+            if (HandValue <= 21)
             {
                 if (HittingEnd != null) HittingEnd(this);
                 return;
@@ -204,7 +204,7 @@ namespace garviNo.Classes.Player
             var acard = Cards.FirstOrDefault(c => c.Value == 11);
             if (acard != null) acard.Value = 1;
 
-            if (CardCount <= 21)
+            if (HandValue <= 21)
             {
                 if (HittingEnd != null) HittingEnd(this);
             }

@@ -42,7 +42,7 @@ namespace garviNo.Classes.Player
 
 
 
-        public int CardCount => Cards.Sum(c => c.Value);
+        public int HandValue => Cards.Sum(c => c.Value);
 
 
         public HumanPlayer()
@@ -88,7 +88,7 @@ namespace garviNo.Classes.Player
         public void BeginTurn()
         {
             // Two aces: count the second one as 1
-            if (CardCount > 21)
+            if (HandValue > 21)
             {
                 // Set before the ace is lowered, because afterwards the card values differ (11 and
                 // 1) and the pair check below would fail.
@@ -141,7 +141,7 @@ namespace garviNo.Classes.Player
             // Any hit ends the chance to split, even when the hand then busts.
             CanSplit = false;
 
-            if (CardCount <= 21)
+            if (HandValue <= 21)
             {
                 if (HittingEnd != null)
                     HittingEnd(this);
@@ -160,7 +160,7 @@ namespace garviNo.Classes.Player
             // Checked again after lowering an ace: for example 11+9+5=25 becomes 1+9+5=15, so the
             // hand is still alive. Without an ace at 11, the total is unchanged and the hand
             // busts.
-            if (CardCount <= 21)
+            if (HandValue <= 21)
             {
                 if (HittingEnd != null)
                     HittingEnd(this);

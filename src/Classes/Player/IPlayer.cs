@@ -147,9 +147,9 @@ namespace garviNo.Classes.Player
         bool HasDoneDouble { get; set; }
 
         /// <summary>
-        /// Gets the total number of cards this <see cref="IPlayer"/> has against him or her.
+        /// Gets the total value of the cards this <see cref="IPlayer"/> holds.
         /// </summary>
-        int CardCount { get; }
+        int HandValue { get; }
 
         /// <summary>
         /// Implement the player's betting decision.
