@@ -60,7 +60,7 @@ namespace garviNo.Forms
             FadeInCompleted += OnFadeInComplete;
             FadeOutCompleted += OnFadeOutComplete;
 
-            // This event follows SoundManager.Initalize on the loader thread, so the handler hands
+            // This event follows SoundManager.Initialize on the loader thread, so the handler hands
             // its work to _sync.
             SoundManager.MusicLoaded += OnMusicLoaded;
         }
@@ -80,7 +80,7 @@ namespace garviNo.Forms
             // GamePlayData goes first because LoadComplete reads GraphicsData once music is
             // loaded.
             GamePlayData.Initialize();
-            SoundManager.Initalize(_mainForm);
+            SoundManager.Initialize(_mainForm);
         }
 
         private void OnMusicLoaded()

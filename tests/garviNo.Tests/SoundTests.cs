@@ -29,7 +29,7 @@ namespace garviNo.Tests
                 bool loaded = false;
                 SoundManager.MusicLoaded += () => loaded = true;
 
-                SoundManager.Initalize(null);
+                SoundManager.Initialize(null);
                 Ui.WaitUntil(() => loaded);
 
                 var files = (List<string>) Ui.Field(typeof(SoundManager), "MusicFiles");

@@ -68,7 +68,7 @@ namespace garviNo.Classes.Sound
     /// <summary>
     /// Load Playback Music
     /// </summary>
-    public static void Initalize(Control obj)
+    public static void Initialize(Control obj)
     {
       // Sounds Effects
       XmlSerialize<Sounds>.Load(
@@ -94,7 +94,7 @@ namespace garviNo.Classes.Sound
     /// </summary>
     public static void MusicPlayback()
     {
-      // Do not initalize music playback if disabled
+      // Do not initialize music playback if disabled
       if (!AppUtils.Settings.AudioSettings.Music.Enabled)
         return;
 
@@ -239,12 +239,12 @@ namespace garviNo.Classes.Sound
         return;
 
       // Find Effect to Sound specified in Config File
-      IEnumerable<Sounds.SoundEffectData.EffectListData> Effect =
+      IEnumerable<Sounds.SoundEffectData.EffectListData> effects =
         SoundVoiceEffect.EffectData.EffectList.Where(
           effect => effect.Name.ToLower() == name.ToLower());
 
       // Play Sound
-      foreach (Sound sound in Effect.Select(effect => new Sound(
+      foreach (Sound sound in effects.Select(effect => new Sound(
         AppUtils.AppPath(string.Format(@"\data\{0}", effect.Source)))
         {
           // The volume is set in the initializer, before the sound is added or played.

@@ -7,7 +7,7 @@ using garviNo.Helpers;
 namespace garviNo.Classes.Sound
 {
   /// <summary>
-  /// Shape of data\sounds.xml, loaded once in SoundManager.Initalize.
+  /// Shape of data\sounds.xml, loaded once in SoundManager.Initialize.
   /// </summary>
   [Serializable]
   [XmlRoot("sounds")]
