@@ -47,15 +47,15 @@ namespace garviNo.Helpers
         /// <summary>
         /// Writes a rectangle as "x,y,width,height".
         /// </summary>
-        public static string WriteRbRectangleFormat(Rectangle rectangle)
+        public static string WriteRectangleFormat(Rectangle rectangle)
         {
             return Join(rectangle.X, rectangle.Y, rectangle.Width, rectangle.Height);
         }
 
         /// <summary>
-        /// Reads a rectangle written by <see cref="WriteRbRectangleFormat"/>.
+        /// Reads a rectangle written by <see cref="WriteRectangleFormat"/>.
         /// </summary>
-        public static Rectangle ParseRbRectangleFormat(string text)
+        public static Rectangle ParseRectangleFormat(string text)
         {
             int[] values = Split(text, 4);
             return new Rectangle(values[0], values[1], values[2], values[3]);

@@ -324,15 +324,15 @@ namespace garviNo.Classes.Game
                 {
                     get
                     {
-                        // Rectangle.Empty is omitted; the text form is set by XmlFormatting's Rb
+                        // Rectangle.Empty is omitted; the text form is set by XmlFormatting's
                         // rectangle format.
                         return ImageArea.Equals(Rectangle.Empty) ? 
-                            null : XmlFormatting.WriteRbRectangleFormat(ImageArea);
+                            null : XmlFormatting.WriteRectangleFormat(ImageArea);
                     }
 
                     set
                     {
-                        ImageArea = XmlFormatting.ParseRbRectangleFormat(value);
+                        ImageArea = XmlFormatting.ParseRectangleFormat(value);
                     }
                 }
 
