@@ -76,7 +76,7 @@ namespace garviNo.Classes.Game
         /// <summary>
         /// Random generator for computer name selection.
         /// </summary>
-        private static readonly Random ComputerName = new Random();
+        private static readonly Random ComputerNameRandom = new Random();
 
         /// <summary>
         /// First names for computer players.
@@ -387,8 +387,8 @@ namespace garviNo.Classes.Game
         {
             // Next's upper bound is exclusive, so every entry can be chosen: 57 first names times
             // 22 initials gives 1,254 names. Two players can draw the same one.
-            return string.Format("{0} {1}", ComputerFirstName[ComputerName.Next(0, ComputerFirstName.Length)],
-                ComputerLastName[ComputerName.Next(0, ComputerLastName.Length)]);
+            return string.Format("{0} {1}", ComputerFirstName[ComputerNameRandom.Next(0, ComputerFirstName.Length)],
+                ComputerLastName[ComputerNameRandom.Next(0, ComputerLastName.Length)]);
         }
 
         /// <summary>
