@@ -385,11 +385,11 @@ namespace garviNo.Controls
                 }
 
                 player.Name = GamePlayData.GenerateComputerName();
-                // Difficulty 1 and 2 give the same starting money as Novice and Average in
-                // NewGame; any other value gives 5000.
-                player.Money = AppUtils.Settings.GameSettings.Difficulty == 1
+                // Novice and Average give the same starting money as in NewGame; any other value
+                // gives 5000.
+                player.Money = AppUtils.Settings.GameSettings.Difficulty == (int)GameDifficulty.Novice
                     ? 1000
-                    : AppUtils.Settings.GameSettings.Difficulty == 2
+                    : AppUtils.Settings.GameSettings.Difficulty == (int)GameDifficulty.Average
                         ? 2500
                         : 5000;
             }

@@ -1,5 +1,6 @@
 using System;
 using System.Xml.Serialization;
+using garviNo.Classes.Game;
 using garviNo.Helpers;
 using System.Drawing;
 
@@ -34,7 +35,7 @@ namespace garviNo.Classes.AppSettings
       ApplicationSettings.WinLocation = new Point(100, 100);
       // The window opens at 800x500, 100,100 from the screen's top left.
       ApplicationSettings.WinSize = new Size(800, 500);
-      GameSettings.Difficulty = 1;
+      GameSettings.Difficulty = (int)GameDifficulty.Novice;
       GameSettings.Players = 1;
       AudioSettings.Voice.Enabled = true;
       AudioSettings.Voice.Volume = 90;
