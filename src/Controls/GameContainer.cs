@@ -238,7 +238,7 @@ namespace garviNo.Controls
             SoundManager.PlayDealerVoiceEvent(DealerVoiceEvent.DeckReshuffle);
             // The throw-out cards go back into the deck and leave the throw-out list, so no Card
             // stands in both.
-            GamePlayData.PlayingDeck.AddRange(GamePlayData.ThrowOutDeck.GetRange(0, GamePlayData.ThrowOutDeck.Count));
+            GamePlayData.PlayingDeck.AddRange(GamePlayData.ThrowOutDeck);
             GamePlayData.ThrowOutDeck.Clear();
             GamePlayData.PlayingDeck.Shuffle();
             Invalidate();
@@ -849,7 +849,7 @@ namespace garviNo.Controls
         {
             // The panel is centred horizontally. It sits above the bottom border image, and the
             // control's own Location is added to the position.
-            var x = (ClientSize.Width / 2 - frm.ClientSize.Width / 2) + Location.X; ;
+            var x = (ClientSize.Width / 2 - frm.ClientSize.Width / 2) + Location.X;
             var y = ClientSize.Height + Location.Y - frm.ClientSize.Height -
                     GamePlayData.GraphicsData.GetResourceByName("BOTTOM_LEFT").ImageArea.Height;
             frm.SetBounds(x, y, frm.ClientSize.Width, frm.ClientSize.Height);

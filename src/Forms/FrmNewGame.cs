@@ -51,7 +51,7 @@ namespace garviNo.Forms
             _txtName.Text = !string.IsNullOrEmpty(AppUtils.Settings.GameSettings.Name) ? 
                 AppUtils.Settings.GameSettings.Name : Environment.UserName;
 
-            foreach (GameDifficulty gameDifficulty in (GameDifficulty[]) Enum.GetValues(typeof(GameDifficulty)))
+            foreach (GameDifficulty gameDifficulty in Enum.GetValues(typeof(GameDifficulty)))
             {
                 EnumComboData enumComboData = new EnumComboData
                     {

@@ -33,8 +33,7 @@ namespace garviNo.Helpers
             else if (angle <= -180)
                 angle += 360;
 
-            PixelFormat pf = default(PixelFormat);
-            pf = bkColor == Color.Transparent ? PixelFormat.Format32bppArgb : bmp.PixelFormat;
+            PixelFormat pf = bkColor == Color.Transparent ? PixelFormat.Format32bppArgb : bmp.PixelFormat;
 
             // Absolute values keep the bounding box positive in every quadrant.
             float sin = (float) Math.Abs(Math.Sin(angle*Math.PI/180.0)); // this function takes radians

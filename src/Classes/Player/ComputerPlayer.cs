@@ -68,11 +68,10 @@ namespace garviNo.Classes.Player
             if (rand == 2)
             {
                 // The same Random rolls again: a second one made at once would share its seed.
-                var multiplier = random;
                 // The multiplier is 1 to 9. Bet 10 times 7 gives 70; if Money is only 50, the bet
                 // falls back to 10.
-                var multbet = multiplier.Next(1, 10);
-                CurrentBet = bet*multbet;
+                var multiplier = random.Next(1, 10);
+                CurrentBet = bet*multiplier;
                 if (CurrentBet > Money)
                 {
                     CurrentBet = bet;
