@@ -94,11 +94,11 @@ namespace garviNo.Classes.Player
 
             if (!IsDealer && Money >= bet)
             {
-                var ins = new Random();
+                var random = new Random();
                 // Yields 1 to 9; three of those values take insurance, one chance in three.
-                var isIns = ins.Next(1, 10);
+                var roll = random.Next(1, 10);
 
-                if (isIns == 2 || isIns == 5 || isIns == 8)
+                if (roll == 2 || roll == 5 || roll == 8)
                 {
                     Insurance = bet;
                     Money -= bet;
